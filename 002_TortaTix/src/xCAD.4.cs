@@ -1,0 +1,281 @@
+using System;
+using System.Windows;
+using System.Runtime.InteropServices;
+
+using System.Data.SQLite;
+using Microsoft.VisualBasic;
+
+namespace TortaTix
+{
+    public partial class xCAD
+    {
+        public void RegionTxt2(IntPtr hWnd, string pathstr)
+        {
+            
+
+            // Reset every output first, so a return before the calculation finishes leaves zeros
+            // rather than the previous run's values.
+            valIx = 0;
+            valIy = 0;
+
+            valWx1 = 0;
+            valWx2 = 0;
+            valWy1 = 0;
+            valWy2 = 0;
+
+            valSx = 0;
+            valSy = 0;
+
+            area = 0; perimeter = 0;
+
+            try
+            {
+                acApp = (dynamic)Marshal.GetActiveObject(progID);
+            }
+            catch
+            {
+                try
+                {
+                    // When the unversioned ProgID is not registered, try the versioned ProgIDs 15
+                    // to 29 and keep the first that answers.
+                    for (int i = 15; i < 30; i++)
+                    {
+                        try
+                        {
+                            //12对应cad2004的版本号。以此类推，其他版本cad可以搜索“AutoCAD的progID”
+                            acApp = Marshal.GetActiveObject(progID + "." + i);
+                            break;
+                        }
+                        catch { }
+                    }
+
+                    if (acApp == null)
+                    {
+                        //以后期绑定的方式打开Cad图形，隔省去了查找Cad的麻烦。
+                        acApp = (dynamic)Marshal.GetActiveObject(progID);
+                    }
+
+                }
+                catch
+                {
+                    SetForegroundWindow(hWnd);
+                    System.Windows.MessageBox.Show("请先启动AutoCAD！");
+                  
+                    return;
+                }
+            }
+
+            if (acApp != null)
+            {
+                acApp.Visible = true;
+                acApp.WindowState = 3;
+
+                Interaction.AppActivate(acApp.Caption);
+                AcadDoc = acApp.ActiveDocument;
+
+
+                try
+                {
+
+                    short[] gpCode = new short[1];
+                    object[] dataValue = new object[1];
+
+                    gpCode[0] = 0;
+                    dataValue[0] = "*";
+
+                    //将信息存储在选择集中，以方便我们对信息进行操作
+                    dynamic Aset = AcadDoc.SelectionSets.Add("SelectREG");
+
+                    //添加一组过滤规则，通过再选取的是面域还是getpoint                   
+                    Aset.SelectOnScreen(gpCode, dataValue);
+
+
+                    // The calculation needs exactly three regions: the two profile parts and the
+                    // strip between them.
+                    if (Aset.Count == 3)
+                    {
+
+                        dynamic[] getInfo = new dynamic[3];
+                        double[] getValue = new double[3];
+                        for (int i = 0; i < 3; ++i)
+                        {
+                            dynamic value = Aset.Item(i);
+                            getInfo[i] = value;
+                            double[] prop = (double[])getInfo[i].Centroid;
+                            getValue[i] = prop[1];
+                        }
+
+                        // Bubble sort by centroid Y, descending. The regions are swapped together
+                        // with their Y values, so index 0 is the highest part, 2 the lowest and 1
+                        // the middle strip.
+                        for (int i = 0; i < 2; ++i)
+                        {
+                            for (int j = 0; j < 2 - i; ++j)
+                            {
+                                if (getValue[j] < getValue[j + 1])
+                                {
+                                    double swapper = getValue[j];
+                                    getValue[j] = getValue[j + 1];
+                                    getValue[j + 1] = swapper;
+                                    object tmpInfo = getInfo[j];
+                                    getInfo[j] = getInfo[j + 1];
+                                    getInfo[j + 1] = tmpInfo;
+                                }
+                            }
+                        }
+
+                        double a1 = (double)(getInfo[0].Area / 100.0);
+
+                        //下宽
+                        double a3 = (double)(getInfo[2].Area / 100.0);
+
+                        double a2 = (double)(getInfo[1].Area / 100.0);
+
+                        double a4 = 70000;
+
+                        // Boolean union changes the region it is called on and consumes its
+                        // argument, so only copies are used. The three selected regions stay
+                        // untouched, and insRegion and outRegion keep the separate top and bottom
+                        // parts for their own inertia.
+                        dynamic insRegion = getInfo[0].Copy();
+                        dynamic outRegion = getInfo[2].Copy();
+                        dynamic allRegion = getInfo[0].Copy();
+                        dynamic midCopy = getInfo[1].Copy();
+                        dynamic lowCopy = getInfo[2].Copy();
+
+                        //0 为并集
+                        allRegion.Boolean(0, midCopy);
+                        allRegion.Boolean(0, lowCopy);
+
+                        // This centroid of the whole section is the reference axis for the lever
+                        // arms below.
+                        double[] cenPt = (double[])allRegion.Centroid;
+
+                        object minPt, maxPt;
+                        allRegion.GetBoundingBox(out minPt, out maxPt);
+                        double[] inCorner = (double[])minPt;
+                        double[] outCorner = (double[])maxPt;
+
+                        double[] ptLower = new double[3] { inCorner[0] - 10, inCorner[1] - 3, 0 };
+                        double[] ptHigner = new double[3] { outCorner[0], outCorner[1] + 15, 0 };
+
+                        var ptNoneHeat = new double[3] { inCorner[0] - 15, cenPt[1], 0 };
+                        var ptNoneHeat2 = new double[3] { outCorner[0] + 15, cenPt[1], 0 };
+                        var links = AcadDoc.ModelSpace.AddLine(ptNoneHeat, ptNoneHeat2);
+
+                        var ptStart2 = new double[3] { cenPt[0], outCorner[1] + 10, 0 };
+                        var ptEnd2 = new double[3] { cenPt[0], inCorner[1] - 10, 0 };
+                        var links2 = AcadDoc.ModelSpace.AddLine(ptStart2, ptEnd2);
+
+                        var jishi = new double[3] { inCorner[0], outCorner[1], 0 };
+                        var ptStart3 = new double[3] { cenPt[0], outCorner[1], 0 };
+                        var aduilin = new double[3] { 0, outCorner[1] + 2, 0 };
+
+                        var acadDoc = AcadDoc.ModelSpace.AddDimAligned(jishi, ptStart3, aduilin);
+
+                        var acadDoc1 = AcadDoc.ModelSpace.AddDimAligned(ptStart3, outCorner, aduilin);
+
+                        var jishi2 = new double[3] { inCorner[0] - 6, cenPt[1], 0 };
+                        var ptStart5 = new double[3] { inCorner[0], cenPt[1], 0 };
+
+                        var acadDoc2 = AcadDoc.ModelSpace.AddDimAligned(jishi, ptStart5, jishi2);
+
+                        var acadDoc3 = AcadDoc.ModelSpace.AddDimAligned(ptStart5, inCorner, jishi2);
+
+                        // The temporary lines and dimensions join the selection, so the block and
+                        // the WMF include them. They are deleted right after the export.
+                        stdole.IDispatch[] getInfo2 = new stdole.IDispatch[] { (stdole.IDispatch)links, (stdole.IDispatch)links2, (stdole.IDispatch)acadDoc, (stdole.IDispatch)acadDoc1, (stdole.IDispatch)acadDoc2, (stdole.IDispatch)acadDoc3 };
+                        Aset.AddItems(getInfo2);
+
+                        // Zoom to the bounding box padded by the offsets above, so the exported
+                        // picture frames the section. ZoomPrevious restores the user's view.
+                        Aset.Application.ZoomWindow(ptLower, ptHigner);
+                        AcadDoc.Wblock(pathstr, Aset);
+                        AcadDoc.Export(wmfPath, "wmf", Aset);
+
+                        links.Delete();
+                        links2.Delete();
+                        acadDoc.Delete();
+                        acadDoc1.Delete();
+                        acadDoc2.Delete();
+                        acadDoc3.Delete();
+
+                        Aset.Application.ZoomPrevious();
+
+                        // Lever arms from the combined centroid to each outer part's centroid,
+                        // scaled by 1/10. Example: part centroid Y 60 and combined centroid Y 30
+                        // give csWall = 3.
+                        double csWall = (getValue[0] - cenPt[1]) / 10.0;
+                        double msWall = (cenPt[1] - getValue[2]) / 10.0;
+                        double wallThick = (csWall + msWall);
+
+                        double insw = (double)(cadI(insRegion, 0) / 10000.0);
+                        double outsw = (double)(cadI(outRegion, 0) / 10000.0);
+                        // Parallel-axis sum: each part's own inertia plus area times lever arm
+                        // squared. The strip's stiffness is not included.
+                        double BunderAlu = insw + outsw + a1 * Math.Pow(csWall, 2.0) + a3 * Math.Pow(msWall, 2.0);
+                        // Share of the stiffness that comes from the lever-arm terms. It lies
+                        // between 0 and 1 when both parts have inertia.
+                        double BimpDivB = (a1 * Math.Pow(csWall, 2.0) + a3 * Math.Pow(msWall, 2.0)) / BunderAlu;
+                        double slenderTerm = c * Math.Pow(wallThick, 2.0) * Math.Pow(L / 10.0, 2.0) / a4 / BunderAlu / BimpDivB / (1.0 - BimpDivB);
+                        // reduceFactor = s / (3.14² + s), with 3.14 approximating pi. It stays in
+                        // [0, 1) for s ≥ 0.
+                        double reduceFactor = slenderTerm / (Math.Pow(3.14, 2.0) + slenderTerm);
+
+                        //实际面域面积，上下两部分加中间部分
+                        area = Math.Round((a1 + a3 + a2) * 100.0, 3);
+
+                        // Blends between the two limits. reduceFactor 0 gives BunderAlu*(1 −
+                        // BimpDivB), the parts' own inertia only. reduceFactor 1 gives the full
+                        // BunderAlu.
+                        double ssw = BunderAlu * (1.0 - BimpDivB) / (1.0 - BimpDivB * reduceFactor);
+
+                        cadWS(allRegion, ssw);
+                        valIx = Math.Round(ssw, 3);
+
+                        // The named selection set must be deleted on every path. Otherwise the
+                        // next Add("SelectREG") fails because the name already exists.
+                        AcadDoc.SelectionSets.Item("SelectREG").Delete();
+                        acApp.WindowState = 2;
+
+                        SetForegroundWindow(hWnd);
+                        System.Windows.MessageBox.Show("获取成功！");
+
+                    }
+                    else
+                    {
+                        AcadDoc.SelectionSets.Item("SelectREG").Delete();
+                        acApp.WindowState = 2;
+
+                        SetForegroundWindow(hWnd);
+                        System.Windows.MessageBox.Show("选取面域不等于3，请将隔热条及两侧型材做成3个独立面域再一次性选取！");
+                    }
+
+                }
+                catch
+                {
+                    // Cleanup may itself fail, for example when the set was never created. The
+                    // inner catch still minimises AutoCAD and reports the error.
+                    try 
+                    {
+                        
+                        AcadDoc.SelectionSets.Item("SelectREG").Delete();
+                        acApp.WindowState = 2;
+                        
+                        SetForegroundWindow(hWnd);
+                        System.Windows.MessageBox.Show("请将隔热条及两侧型材做成3个独立面域再一次性选取！");
+
+                    }
+                    catch 
+                    {
+                        acApp.WindowState = 2;
+                        SetForegroundWindow(hWnd);
+                        System.Windows.MessageBox.Show("程序异常，AutoCAD中是否有未结束的命令行或会话窗口！");
+                    }
+                    
+                }
+
+            }
+        }
+    }
+}
