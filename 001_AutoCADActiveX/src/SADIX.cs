@@ -13,13 +13,13 @@ namespace AutoCAD_ActiveX
     [ProgId("CAD_ActiveX.SADIX")]
     [Guid("F3F49E5A-18FA-477F-B77A-970E8C0967A5")]
     [ComVisible(true)]
-	public class SADIX:UserControl
+	public class SADIX:UserControl, IObjectSafety
 	{
         private bool _fSafeForScripting = true;
         private bool _fSafeForInitializing = true;
 
         private const string _IID_IDispatch = "{00020400-0000-0000-C000-000000000046}";
-        private const string _IID_IDispatchEx = "{a6ef9860-c720-11d0-9337-00a0c90dcaa9}";
+        private const string _IID_IDispatchEx = "{A6EF9860-C720-11D0-9337-00A0C90DCAA9}";
         private const string _IID_IPersistStorage = "{0000010A-0000-0000-C000-000000000046}";
         private const string _IID_IPersistStream = "{00000109-0000-0000-C000-000000000046}";
         private const string _IID_IPersistPropertyBag = "{37D84F60-42CB-11CE-8135-00AA004BB851}";
@@ -223,7 +223,7 @@ namespace AutoCAD_ActiveX
         {
             //判断是准备加载调用借口，还是准备提交数据的接口，然后设置相应的pdwEnabledOptions 
             int rslt = E_FAIL;
-            string strGUID = riid.ToString("B");
+            string strGUID = riid.ToString("B").ToUpperInvariant();
             pdwSupportedOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
             switch (strGUID)
             {
@@ -253,7 +253,7 @@ namespace AutoCAD_ActiveX
         {
             int rslt = E_FAIL;
 
-            string strGUID = riid.ToString("B");
+            string strGUID = riid.ToString("B").ToUpperInvariant();
             switch (strGUID)
             {
                 case _IID_IDispatch:

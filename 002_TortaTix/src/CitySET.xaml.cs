@@ -215,10 +215,9 @@ namespace TortaTix
             // 100, intensity, peak acceleration, αmax, temperature difference. A value containing
             // '♣' would shift the fields that follow it.
             MainWindow.cadVALUE = cmbDQCS.Text + "♣"+txtJBFY50.Text + "♣" + txtJBFY100.Text + "♣" + txtJBXY50.Text + "♣" + txtJBXY100.Text + "♣" + txtKZLD.Text + "♣" + txtDZFZJSD.Text + "♣" + txtAMAX.Text + "♣" + txtJXWC.Text;
-            // A new MainWindow is created only to run its OK handler; it reads the values from the
-            // static cadVALUE.
-            MainWindow win = new MainWindow();
-            win.btnOK_Click(null, null);
+            // The window that holds this control closes as answered, as MainWindow.btnOK2_Click does
+            // for its own city panel.
+            Window.GetWindow(this).DialogResult = true;
         }
     }
 }

@@ -1,9 +1,7 @@
 namespace TortaTix
 {
-    public class xCAD
+    public partial class xCAD
     {
-        private double tmpIy;
-
         public double cadI(dynamic reg1, int ii)//strT CadI.reg1/plane
         {
             double e = 0;

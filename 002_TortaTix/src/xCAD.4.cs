@@ -9,10 +9,8 @@ namespace TortaTix
 {
     public partial class xCAD
     {
-        public void RegionTxt2(IntPtr hWnd, string pathstr)
+        private bool ConnectCAD(IntPtr hWnd)
         {
-            
-
             // Reset every output first, so a return before the calculation finishes leaves zeros
             // rather than the previous run's values.
             valIx = 0;
@@ -61,9 +59,16 @@ namespace TortaTix
                     SetForegroundWindow(hWnd);
                     System.Windows.MessageBox.Show("请先启动AutoCAD！");
                   
-                    return;
+                    return false;
                 }
             }
+            return true;
+        }
+
+        public void RegionTxt2(IntPtr hWnd, string pathstr)
+        {
+            if (!ConnectCAD(hWnd))
+                return;
 
             if (acApp != null)
             {
@@ -276,6 +281,64 @@ namespace TortaTix
                 }
 
             }
+        }
+
+        public void RegionTxt(IntPtr hWnd, string pathstr)
+        {
+            if (!ConnectCAD(hWnd))
+                return;
+
+            acApp.Visible = true;
+            acApp.WindowState = 3;
+            Interaction.AppActivate(acApp.Caption);
+            AcadDoc = acApp.ActiveDocument;
+
+            try
+            {
+                short[] gpCode = new short[1] { 0 };
+                object[] dataValue = new object[1] { "*" };
+                dynamic Aset = AcadDoc.SelectionSets.Add("SelectREG");
+                Aset.SelectOnScreen(gpCode, dataValue);
+                // The plain section is drawn as exactly one region.
+                if (Aset.Count == 1)
+                {
+                    dynamic reg = Aset.Item(0);
+                    AcadDoc.Wblock(pathstr, Aset);
+                    AcadDoc.Export(wmfPath, "wmf", Aset);
+                    double ssw = cadI(reg.Copy(), 0) / 10000.0;
+                    cadWS(reg.Copy(), ssw);
+                    valIx = Math.Round(ssw, 3);
+                    area = Math.Round(reg.Area, 3);
+                    CloseCAD(hWnd, "获取成功！");
+                }
+                else
+                {
+                    CloseCAD(hWnd, "选取面域不等于1，请将截面做成1个面域再选取！");
+                }
+            }
+            catch
+            {
+                try
+                {
+                    CloseCAD(hWnd, "请将截面做成1个面域再选取！");
+                }
+                catch
+                {
+                    acApp.WindowState = 2;
+                    SetForegroundWindow(hWnd);
+                    System.Windows.MessageBox.Show("程序异常，AutoCAD中是否有未结束的命令行或会话窗口！");
+                }
+            }
+        }
+
+        // Deletes the named set, so the next Add("SelectREG") succeeds, and hands the screen back
+        // to the window with the message.
+        private void CloseCAD(IntPtr hWnd, string message)
+        {
+            AcadDoc.SelectionSets.Item("SelectREG").Delete();
+            acApp.WindowState = 2;
+            SetForegroundWindow(hWnd);
+            System.Windows.MessageBox.Show(message);
         }
     }
 }

@@ -1,10 +1,8 @@
 using TortaTix;
-using TortaTix.DataHelper;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using System.Windows;
 
-using CadInterOp;
 
 namespace TortaTix
 {

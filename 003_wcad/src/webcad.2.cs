@@ -81,5 +81,17 @@ namespace wcad
 			reg1.Delete();
 			zzjx.Delete();
 		}
+
+		public double cadI(dynamic reg1, int ii)
+		{
+			double[] centroid = (double[])reg1.Centroid;
+			// Moving the centroid to the origin makes the inertia read next centroidal.
+			reg1.Move(new double[3] { centroid[0], centroid[1], 0 }, new double[3]);
+			double[] moments = (double[])reg1.MomentOfInertia;
+			// Index 1 is kept whatever ii selects.
+			tmpIy = moments[1];
+			reg1.Delete();
+			return moments[ii];
+		}
 	}
 }

@@ -9,7 +9,7 @@ namespace wcad
     public partial class webcad
     {
 
-        public void RegionTxt2(double L, double c)
+        private bool ConnectCAD()
         {
             // The results are cleared first, so any early return leaves zeros rather than values
             // from an earlier run.
@@ -24,8 +24,7 @@ namespace wcad
             area = 0;
             perimeter = 0;
 
-            int i = 0;
-            i = 0;
+            int i;
             try
             {
                 acApp = (dynamic)Marshal.GetActiveObject(progID);
@@ -56,10 +55,20 @@ namespace wcad
                     {
                         IEtop();
                         MessageBox.Show("请先启动AutoCAD！");
-                        return;
+                        return false;
                     }
                 }
             }
+            return true;
+        }
+
+        public void RegionTxt2(double L, double c)
+        {
+            if (!ConnectCAD())
+                return;
+
+            int i = 0;
+            i = 0;
 
             if (!Equals(acApp, null))
             {
@@ -299,6 +308,63 @@ namespace wcad
                     }
                 }
             }
+        }
+
+        public void RegionTxt()
+        {
+            if (!ConnectCAD())
+                return;
+
+            acApp.Visible = true;
+            acApp.WindowState = 3;
+            Interaction.AppActivate(acApp.Caption);
+            AcadDoc = acApp.ActiveDocument;
+
+            try
+            {
+                short[] GroupCode = new short[1] { 0 };
+                object[] DataValue = new object[1] { "*" };
+                dynamic SelectionSet = AcadDoc.SelectionSets.Add("SelectREG");
+                SelectionSet.SelectOnScreen(GroupCode, DataValue);
+                // The plain section is drawn as exactly one region.
+                if (SelectionSet.Count == 1)
+                {
+                    dynamic reg = SelectionSet.Item(0);
+                    AcadDoc.Export(wmfPath, "wmf", SelectionSet);
+                    double Ix = cadI(reg.Copy(), 0) / 10000.0;
+                    cadWS(reg.Copy(), Ix);
+                    valIx = Math.Round(Ix, 3);
+                    area = Math.Round(reg.Area, 3);
+                    CloseCAD("获取成功！");
+                }
+                else
+                {
+                    CloseCAD("选取面域不等于1，请将截面做成1个面域再选取！详情查看帮助文件！");
+                }
+            }
+            catch
+            {
+                try
+                {
+                    CloseCAD("请将截面做成1个面域再选取！详情查看帮助文件！");
+                }
+                catch (Exception ex)
+                {
+                    acApp.WindowState = 2;
+                    IEtop();
+                    MessageBox.Show("可能存在问题：" + "\n" + "1. AutoCAD中是否有未结束的命令行或会话窗口！" + "\n" + "2. " + ex.Message);
+                }
+            }
+        }
+
+        // Deletes the named set, so the next Add("SelectREG") succeeds, and hands the screen back
+        // to the browser with the message.
+        private void CloseCAD(string message)
+        {
+            AcadDoc.SelectionSets.Item("SelectREG").Delete();
+            acApp.WindowState = 2;
+            IEtop();
+            MessageBox.Show(message);
         }
     }
 }

@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using System.Windows;
 using SHDocVw;
 using System.Windows.Automation;
-using IWshRuntimeLibrary;
-using Interop;
 using File = System.IO.File;
 
 namespace wcad
@@ -43,6 +41,16 @@ namespace wcad
         [DllImport("user32.dll")]
         public static extern int SetForegroundWindow(IntPtr hwnd);
 
+
+        /// <summary>
+        /// Reads the exported picture, deletes it and answers it as base64; throws when it is missing.
+        /// </summary>
+        public static string ImgToBase64()
+        {
+            byte[] arr = File.ReadAllBytes(wmfPath + ".wmf");
+            File.Delete(wmfPath + ".wmf");
+            return Convert.ToBase64String(arr);
+        }
 
         public void IEtop()
         {
