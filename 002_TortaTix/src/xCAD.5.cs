@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using System.Windows;
 
-
 namespace TortaTix
 {
     public partial class xCAD

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class ObjectSafetyTests : IDisposable
+    public class ScriptingTests : IDisposable
     {
         private const int CALLER = 1, DATA = 2, S_OK = 0;
         private const int E_FAIL = unchecked((int)0x80004005), E_NOINTERFACE = unchecked((int)0x80004002);
@@ -35,6 +35,12 @@ namespace Tests
             int supported = 0, enabled = 0;
             Assert.Equal(E_NOINTERFACE, Safety.GetInterfaceSafetyOptions(ref riid, ref supported, ref enabled));
             Assert.Equal(E_NOINTERFACE, Safety.SetInterfaceSafetyOptions(ref riid, CALLER, CALLER));
+        }
+
+        [Fact]
+        public void SsAnswersTheSampleString()
+        {
+            Assert.Equal("11,22,63,74,85,86,7,8,9,183GmgAAAAAAAPh", control.ss());
         }
 
         public void Dispose()
