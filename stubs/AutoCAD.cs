@@ -90,7 +90,7 @@ namespace AutoCAD
         public Document(AcadApplication application)
         {
             Application = application;
-            ModelSpace = new ModelSpace(this);
+            ModelSpace = new ModelSpace();
             SelectionSets = new SelectionSets(this);
         }
 
@@ -161,13 +161,6 @@ namespace AutoCAD
     public class ModelSpace
     {
         internal readonly List<Entity> Items = new List<Entity>();
-
-        internal ModelSpace(Document document)
-        {
-            Document = document;
-        }
-
-        public Document Document { get; private set; }
 
         public Entity AddLine(object start, object end)
         {
