@@ -573,7 +573,7 @@ namespace TortaTix
             {
                 readINI();
                 string path = Environment.CommandLine.Split('"')[1].Replace("幕墙易云计算.exe", ""); ;
-                xCAD.str = "DB_PASSWORD_PLACEHOLDER";
+                xCAD.str = "<database-password>";
                 xCAD.dwgPath01 = path + "temp\\cad1.dwg";
                 xCAD.wmfPath = path + "temp\\view";
                 //左侧widget
