@@ -9,12 +9,13 @@ using Xunit;
 
 namespace Tests
 {
-    // SADIX opens its database, and webcad its picture, by names relative to the working
-    // directory: each test class works in a folder of its own, with a database made from the schema.
+    // webcad writes its picture by a name relative to the working directory: each test class works
+    // in a folder of its own. SADIX opens its database beside its assembly, made anew from the schema.
     public abstract class Folder : IDisposable
     {
         private readonly string previous = Directory.GetCurrentDirectory();
         private readonly string folder = Path.Combine(Path.GetTempPath(), "sadix-" + Guid.NewGuid().ToString("N"));
+        private static readonly string Database = Path.Combine(Path.GetDirectoryName(typeof(SADIX).Assembly.Location), "acadb.db");
         protected readonly SADIX Control;
 
         protected Folder()
@@ -22,6 +23,7 @@ namespace Tests
             string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "acadb.sql"));
             Directory.CreateDirectory(folder);
             Directory.SetCurrentDirectory(folder);
+            File.Delete(Database);
             Control = new SADIX();
             Control.SetSqldata(schema);
         }
@@ -46,6 +48,7 @@ namespace Tests
             Control.Dispose();
             Directory.SetCurrentDirectory(previous);
             Directory.Delete(folder, true);
+            File.Delete(Database);
         }
     }
 }

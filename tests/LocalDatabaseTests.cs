@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace Tests
@@ -24,6 +25,14 @@ namespace Tests
         public void LocalDataAnswersTheNineValuesOfAProfile()
         {
             Assert.Equal("A-80,30,31,32,33,34,35,36,37", Control.localData("LZ", "A-80"));
+            Assert.Equal("", Control.localData("LZ", "none"));
+        }
+
+        [Fact]
+        public void TheDatabaseIsFoundFromAnyWorkingDirectory()
+        {
+            Directory.SetCurrentDirectory(Path.GetTempPath());
+            Assert.Equal("A-80", Control.localCmbox("LZ", "6063-T5"));
         }
 
         [Fact]

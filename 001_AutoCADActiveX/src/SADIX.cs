@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Drawing;
+using System.IO;
 using System.Data;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -31,7 +32,7 @@ namespace AutoCAD_ActiveX
 
         private IContainer components;
 
-        string strPath = @"D:\work\sa\EasyFacade\AutoCAD_ActiveX20162\AutoCAD_ActiveX\bin\x86\Release\acadb.db";
+        string strPath = Path.Combine(Path.GetDirectoryName(typeof(SADIX).Assembly.Location), "acadb.db");
         public SADIX()
 		{	
 			InitializeComponent();
@@ -158,9 +159,12 @@ namespace AutoCAD_ActiveX
             {
                 valstr = "select * from LZXC where dxd_dh=@name";
                 dt = SetSqldata(valstr, strName ?? string.Empty);
-                for (int i = 1; i < 10; i++)
+                if (dt.Rows.Count > 0)
                 {
-                    li.Add(dt.Rows[0][i].ToString());
+                    for (int i = 1; i < 10; i++)
+                    {
+                        li.Add(dt.Rows[0][i].ToString());
+                    }
                 }
             }
             return string.Join(",", li.ToArray());
@@ -204,13 +208,17 @@ namespace AutoCAD_ActiveX
                 conn.Open();
                 using (SQLiteTransaction transaction = conn.BeginTransaction())
                 {
-                    SQLiteCommand cmd = new SQLiteCommand(conn);
-                    cmd.Transaction = transaction;
-                    cmd.CommandText = sqlStr;
-                    SQLiteDataReader reader = cmd.ExecuteReader();
-                    while (reader.Read())
+                    using (SQLiteCommand cmd = new SQLiteCommand(conn))
                     {
-                        li.Add(reader.GetString(xx));
+                        cmd.Transaction = transaction;
+                        cmd.CommandText = sqlStr;
+                        using (SQLiteDataReader reader = cmd.ExecuteReader())
+                        {
+                            while (reader.Read())
+                            {
+                                li.Add(reader.GetString(xx));
+                            }
+                        }
                     }
                     transaction.Commit();
                 }

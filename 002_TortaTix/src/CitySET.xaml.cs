@@ -79,13 +79,17 @@ namespace TortaTix
                 // The transaction only wraps a read; committing it changes no data.
                 using (SQLiteTransaction trans = cnn.BeginTransaction())
                 {
-                    SQLiteCommand sq = new SQLiteCommand(cnn);
-                    sq.Transaction = trans;
-                    sq.CommandText = "select dxd_City from dqcs";
-                    SQLiteDataReader dataRead = sq.ExecuteReader();
-                    while (dataRead.Read())
+                    using (SQLiteCommand sq = new SQLiteCommand(cnn))
                     {
-                        dxdcity.Add(dataRead.GetString(0));
+                        sq.Transaction = trans;
+                        sq.CommandText = "select dxd_City from dqcs";
+                        using (SQLiteDataReader dataRead = sq.ExecuteReader())
+                        {
+                            while (dataRead.Read())
+                            {
+                                dxdcity.Add(dataRead.GetString(0));
+                            }
+                        }
                     }
                     trans.Commit();
                 }
@@ -107,9 +111,8 @@ namespace TortaTix
             // An empty city name skips saving, but the title above is still updated.
             if (cmbDQCS.Text != "")
             {
-                // The update is only used as a fallback when the insert throws, for example when
-                // the city name already exists; its where clause matches on the same @city value
-                // it sets.
+                // The update is only used as a fallback when the insert breaks a constraint: the city
+                // name already exists. Its where clause matches on the same @city value it sets.
                 strsql2 = "update DQCS set dxd_city=@city,dxd_50wk=@wk50,dxd_100wk=@wk100,dxd_kz=@kz,dxd_dz=@dz,dxd_amax=@amax,dxd_wc=@wc,dxd_50sk=@sk50,dxd_100sk=@sk100,dxd_sm=@sm where dxd_city=@city";
                 strsql = "insert into DQCS(dxd_city,dxd_50wk,dxd_100wk,dxd_kz,dxd_dz,dxd_amax,dxd_wc,dxd_50sk,dxd_100sk,dxd_sm) Values(@city,@wk50,@wk100,@kz,@dz,@amax,@wc,@sk50,@sk100,@sm)";
                 InsertPart(strsql, strsql2, CityParameters());
@@ -161,7 +164,7 @@ namespace TortaTix
                     AddParameters(cmd, parameters);
                     cmd.ExecuteNonQuery();
                 }
-                catch
+                catch (SQLiteException ex) when (ex.ResultCode == SQLiteErrorCode.Constraint)
                 {
                     if (MessageBox.Show("未保存，请检查名称是否重复！选择[是]覆盖保存，[否]返回修改。", "提示", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                     {
@@ -171,8 +174,12 @@ namespace TortaTix
                     }
                     else return;
                 }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("未保存：" + ex.Message); return;
+                }
                 // Reached only after the insert succeeds or the user chooses to overwrite;
-                // choosing No returns before this.
+                // choosing No, or another error, returns before this.
                 MessageBox.Show("数据保存成功！");
             }
         }

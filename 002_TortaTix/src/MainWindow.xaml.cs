@@ -34,6 +34,9 @@ namespace TortaTix
         [DllImport("user32.dll")]
         public static extern Int32 SetForegroundWindow(IntPtr hwnd2);
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public static string cadVALUE;
         public static bool ckjs = false;
 
@@ -48,6 +51,7 @@ namespace TortaTix
         int iNum;
         string str64 = string.Empty;
         string xcName = string.Empty;
+        string dataName = string.Empty;
 
         public MainWindow()
         {
@@ -301,8 +305,11 @@ namespace TortaTix
         private void btnDEL_Click(object sender, RoutedEventArgs e)
         {
             if (dwg1 != "")
-                //删除部分
+            {
+                //删除部分：已载入的条目
+                xcName = dataName;
                 delcad();
+            }
         }
         public void delcad()
         {
@@ -486,6 +493,7 @@ namespace TortaTix
                     }
                     break;
             }
+            dataName = xcName;
             ((((lsvRight.SelectedItem as ListBoxItem).Content as Border).FindName("stp")) as StackPanel).Background = Brushes.DodgerBlue;
         }
         /// <summary>
@@ -508,9 +516,9 @@ namespace TortaTix
                 fs2.Write(data, 0, count);
                 fs2.Close();
             }
-            catch
+            catch (Exception ex)
             {
-                MessageBox.Show("该本地功能需要配合桌面版使用，可在易云交流群文件下载最新版，QQ群：123456789");
+                MessageBox.Show("该本地功能需要配合桌面版使用，可在易云交流群文件下载最新版，QQ群：123456789\n" + ex.Message);
             }
 
         }
@@ -546,21 +554,30 @@ namespace TortaTix
         /// <param name="h">图片高度</param>
         public ImageSource wmfBitmap(string text, int w, int h)
         {
-            var metaFile = new Metafile(new MemoryStream(Convert.FromBase64String(text)));
+            using var metaFile = new Metafile(new MemoryStream(Convert.FromBase64String(text)));
             int hs, ws;
             if (metaFile.Width > metaFile.Height)
             {
-                hs = metaFile.Height / (metaFile.Width / w);
+                hs = metaFile.Height * w / metaFile.Width;
                 ws = w;
             }
             else
             {
                 hs = h;
-                ws = metaFile.Width / (metaFile.Height / h);
+                ws = metaFile.Width * h / metaFile.Height;
             }
             var callback = new System.Drawing.Image.GetThumbnailImageAbort(ThumbnailCallback);
-            var newMetaFile = new System.Drawing.Bitmap(metaFile.GetThumbnailImage(ws, hs, callback, IntPtr.Zero));
-            return Imaging.CreateBitmapSourceFromHBitmap(newMetaFile.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            using var thumbnail = metaFile.GetThumbnailImage(ws, hs, callback, IntPtr.Zero);
+            using var newMetaFile = new System.Drawing.Bitmap(thumbnail);
+            IntPtr hBitmap = newMetaFile.GetHbitmap();
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
         public bool ThumbnailCallback()
         {
@@ -572,7 +589,7 @@ namespace TortaTix
             try
             {
                 readINI();
-                string path = Environment.CommandLine.Split('"')[1].Replace("幕墙易云计算.exe", ""); ;
+                string path = AppDomain.CurrentDomain.BaseDirectory;
                 xCAD.str = "<database-password>";
                 xCAD.dwgPath01 = path + "temp\\cad1.dwg";
                 xCAD.wmfPath = path + "temp\\view";
@@ -754,15 +771,17 @@ namespace TortaTix
                 myConn.Open();
                 using (var tran = myConn.BeginTransaction())
                 {
-                    var cmd = new SQLiteCommand(myConn)
+                    using (var cmd = new SQLiteCommand(myConn)
                     {
                         Transaction = tran,
                         CommandText = "select dxd_City from dqcs"
-                    };
-                    var reader = cmd.ExecuteReader();
-                    while (reader.Read())
+                    })
+                    using (var reader = cmd.ExecuteReader())
                     {
-                        li.Add(reader.GetString(0));
+                        while (reader.Read())
+                        {
+                            li.Add(reader.GetString(0));
+                        }
                     }
                     tran.Commit();
                 }
@@ -818,7 +837,7 @@ namespace TortaTix
                     AddParameters(insertsql, values);
                     insertsql.ExecuteNonQuery();
                 }
-                catch
+                catch (SQLiteException ex) when (ex.ResultCode == SQLiteErrorCode.Constraint)
                 {
                     if (MessageBox.Show("未保存，请检查名称是否重复！选择[是]覆盖保存，[否]返回修改。", "提示", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                     {
@@ -830,6 +849,11 @@ namespace TortaTix
                     {
                         return;
                     }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("未保存：" + ex.Message);
+                    return;
                 }
                 MessageBox.Show("数据保存成功！");
             }

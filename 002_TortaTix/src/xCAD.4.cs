@@ -25,6 +25,8 @@ namespace TortaTix
             valSy = 0;
 
             area = 0; perimeter = 0;
+            // A handle from an earlier call may point to an AutoCAD that has since closed.
+            acApp = null;
 
             try
             {
@@ -188,24 +190,37 @@ namespace TortaTix
                         var acadDoc3 = AcadDoc.ModelSpace.AddDimAligned(ptStart5, inCorner, jishi2);
 
                         // The temporary lines and dimensions join the selection, so the block and
-                        // the WMF include them. They are deleted right after the export.
+                        // the WMF include them. They are deleted right after the export, and the
+                        // region copies too when the export fails.
                         stdole.IDispatch[] getInfo2 = new stdole.IDispatch[] { (stdole.IDispatch)links, (stdole.IDispatch)links2, (stdole.IDispatch)acadDoc, (stdole.IDispatch)acadDoc1, (stdole.IDispatch)acadDoc2, (stdole.IDispatch)acadDoc3 };
                         Aset.AddItems(getInfo2);
 
                         // Zoom to the bounding box padded by the offsets above, so the exported
                         // picture frames the section. ZoomPrevious restores the user's view.
-                        Aset.Application.ZoomWindow(ptLower, ptHigner);
-                        AcadDoc.Wblock(pathstr, Aset);
-                        AcadDoc.Export(wmfPath, "wmf", Aset);
+                        try
+                        {
+                            Aset.Application.ZoomWindow(ptLower, ptHigner);
+                            AcadDoc.Wblock(pathstr, Aset);
+                            AcadDoc.Export(wmfPath, "wmf", Aset);
+                        }
+                        catch
+                        {
+                            insRegion.Delete();
+                            outRegion.Delete();
+                            allRegion.Delete();
+                            throw;
+                        }
+                        finally
+                        {
+                            links.Delete();
+                            links2.Delete();
+                            acadDoc.Delete();
+                            acadDoc1.Delete();
+                            acadDoc2.Delete();
+                            acadDoc3.Delete();
 
-                        links.Delete();
-                        links2.Delete();
-                        acadDoc.Delete();
-                        acadDoc1.Delete();
-                        acadDoc2.Delete();
-                        acadDoc3.Delete();
-
-                        Aset.Application.ZoomPrevious();
+                            Aset.Application.ZoomPrevious();
+                        }
 
                         // Lever arms from the combined centroid to each outer part's centroid,
                         // scaled by 1/10. Example: part centroid Y 60 and combined centroid Y 30

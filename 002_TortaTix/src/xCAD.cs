@@ -43,6 +43,7 @@ namespace TortaTix
         public void openCAD(string CADpath)
         {
             //连接AutoCAD
+            acApp = null;
             try
             {
                 acApp = Marshal.GetActiveObject(progID);
@@ -88,7 +89,15 @@ namespace TortaTix
 
                 object missing = Type.Missing;
                 double[] pt = new double[3];
-                pt = (double[])AcadDoc.Utility.GetPoint(missing, "插入位置");
+                try
+                {
+                    pt = (double[])AcadDoc.Utility.GetPoint(missing, "插入位置");
+                }
+                catch
+                {
+                    // Escape at the point prompt cancels the insertion.
+                    return;
+                }
                 // Inserts the file at scale 1 on every axis with zero rotation.
                 dynamic BlockReferenece = AcadDoc.ModelSpace.InsertBlock(pt, CADpath, 1, 1, 1, 0, missing);
                 object pt1, pt2;
