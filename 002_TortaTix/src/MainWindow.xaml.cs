@@ -132,7 +132,7 @@ namespace TortaTix
                             catch { return; }
 
                         }
-                        dwg1 = BytStrW(xCAD.dwgPath01);
+                        dwg1 = xCAD.valIx != 0 ? BytStrW(xCAD.dwgPath01) : "";
                         break;
                     case "铝横梁":
                     case "钢横梁":
@@ -197,7 +197,7 @@ namespace TortaTix
                             catch { return; }
 
                         }
-                        dwg1 = BytStrW(xCAD.dwgPath01);
+                        dwg1 = xCAD.valIx != 0 ? BytStrW(xCAD.dwgPath01) : "";
                         break;
                 }
             }
