@@ -30,7 +30,7 @@ namespace TortaTix
 
             try
             {
-                acApp = (dynamic)Marshal.GetActiveObject(progID);
+                acApp = Marshal.GetActiveObject(progID);
             }
             catch
             {
@@ -52,7 +52,7 @@ namespace TortaTix
                     if (acApp == null)
                     {
                         //以后期绑定的方式打开Cad图形，隔省去了查找Cad的麻烦。
-                        acApp = (dynamic)Marshal.GetActiveObject(progID);
+                        acApp = Marshal.GetActiveObject(progID);
                     }
 
                 }
@@ -102,14 +102,12 @@ namespace TortaTix
                     if (Aset.Count == 3)
                     {
 
-                        dynamic[] getInfo = new dynamic[3];
-                        double[] getValue = new double[3];
+                        dynamic[] regions = new dynamic[3];
+                        double[] centroidY = new double[3];
                         for (int i = 0; i < 3; ++i)
                         {
-                            dynamic value = Aset.Item(i);
-                            getInfo[i] = value;
-                            double[] prop = (double[])getInfo[i].Centroid;
-                            getValue[i] = prop[1];
+                            regions[i] = Aset.Item(i);
+                            centroidY[i] = ((double[])regions[i].Centroid)[1];
                         }
 
                         // Bubble sort by centroid Y, descending. The regions are swapped together
@@ -119,36 +117,36 @@ namespace TortaTix
                         {
                             for (int j = 0; j < 2 - i; ++j)
                             {
-                                if (getValue[j] < getValue[j + 1])
+                                if (centroidY[j] < centroidY[j + 1])
                                 {
-                                    double swapper = getValue[j];
-                                    getValue[j] = getValue[j + 1];
-                                    getValue[j + 1] = swapper;
-                                    object tmpInfo = getInfo[j];
-                                    getInfo[j] = getInfo[j + 1];
-                                    getInfo[j + 1] = tmpInfo;
+                                    double swapper = centroidY[j];
+                                    centroidY[j] = centroidY[j + 1];
+                                    centroidY[j + 1] = swapper;
+                                    object tmpInfo = regions[j];
+                                    regions[j] = regions[j + 1];
+                                    regions[j + 1] = tmpInfo;
                                 }
                             }
                         }
 
-                        double a1 = (double)(getInfo[0].Area / 100.0);
+                        double a1 = regions[0].Area / 100.0;
 
                         //下宽
-                        double a3 = (double)(getInfo[2].Area / 100.0);
+                        double a3 = regions[2].Area / 100.0;
 
-                        double a2 = (double)(getInfo[1].Area / 100.0);
+                        double a2 = regions[1].Area / 100.0;
 
-                        double a4 = 70000;
+                        double elasticModulus = 70000;
 
                         // Boolean union changes the region it is called on and consumes its
                         // argument, so only copies are used. The three selected regions stay
                         // untouched, and insRegion and outRegion keep the separate top and bottom
                         // parts for their own inertia.
-                        dynamic insRegion = getInfo[0].Copy();
-                        dynamic outRegion = getInfo[2].Copy();
-                        dynamic allRegion = getInfo[0].Copy();
-                        dynamic midCopy = getInfo[1].Copy();
-                        dynamic lowCopy = getInfo[2].Copy();
+                        dynamic insRegion = regions[0].Copy();
+                        dynamic outRegion = regions[2].Copy();
+                        dynamic allRegion = regions[0].Copy();
+                        dynamic midCopy = regions[1].Copy();
+                        dynamic lowCopy = regions[2].Copy();
 
                         //0 为并集
                         allRegion.Boolean(0, midCopy);
@@ -164,42 +162,42 @@ namespace TortaTix
                         double[] outCorner = (double[])maxPt;
 
                         double[] ptLower = new double[3] { inCorner[0] - 10, inCorner[1] - 3, 0 };
-                        double[] ptHigner = new double[3] { outCorner[0], outCorner[1] + 15, 0 };
+                        double[] ptHigher = new double[3] { outCorner[0], outCorner[1] + 15, 0 };
 
-                        var ptNoneHeat = new double[3] { inCorner[0] - 15, cenPt[1], 0 };
-                        var ptNoneHeat2 = new double[3] { outCorner[0] + 15, cenPt[1], 0 };
-                        var links = AcadDoc.ModelSpace.AddLine(ptNoneHeat, ptNoneHeat2);
+                        var hStart = new double[3] { inCorner[0] - 15, cenPt[1], 0 };
+                        var hEnd = new double[3] { outCorner[0] + 15, cenPt[1], 0 };
+                        var lineH = AcadDoc.ModelSpace.AddLine(hStart, hEnd);
 
-                        var ptStart2 = new double[3] { cenPt[0], outCorner[1] + 10, 0 };
-                        var ptEnd2 = new double[3] { cenPt[0], inCorner[1] - 10, 0 };
-                        var links2 = AcadDoc.ModelSpace.AddLine(ptStart2, ptEnd2);
+                        var vStart = new double[3] { cenPt[0], outCorner[1] + 10, 0 };
+                        var vEnd = new double[3] { cenPt[0], inCorner[1] - 10, 0 };
+                        var lineV = AcadDoc.ModelSpace.AddLine(vStart, vEnd);
 
-                        var jishi = new double[3] { inCorner[0], outCorner[1], 0 };
-                        var ptStart3 = new double[3] { cenPt[0], outCorner[1], 0 };
-                        var aduilin = new double[3] { 0, outCorner[1] + 2, 0 };
+                        var topLeft = new double[3] { inCorner[0], outCorner[1], 0 };
+                        var topCen = new double[3] { cenPt[0], outCorner[1], 0 };
+                        var topText = new double[3] { 0, outCorner[1] + 2, 0 };
 
-                        var acadDoc = AcadDoc.ModelSpace.AddDimAligned(jishi, ptStart3, aduilin);
+                        var dim1 = AcadDoc.ModelSpace.AddDimAligned(topLeft, topCen, topText);
 
-                        var acadDoc1 = AcadDoc.ModelSpace.AddDimAligned(ptStart3, outCorner, aduilin);
+                        var dim2 = AcadDoc.ModelSpace.AddDimAligned(topCen, outCorner, topText);
 
-                        var jishi2 = new double[3] { inCorner[0] - 6, cenPt[1], 0 };
-                        var ptStart5 = new double[3] { inCorner[0], cenPt[1], 0 };
+                        var leftText = new double[3] { inCorner[0] - 6, cenPt[1], 0 };
+                        var leftCen = new double[3] { inCorner[0], cenPt[1], 0 };
 
-                        var acadDoc2 = AcadDoc.ModelSpace.AddDimAligned(jishi, ptStart5, jishi2);
+                        var dim3 = AcadDoc.ModelSpace.AddDimAligned(topLeft, leftCen, leftText);
 
-                        var acadDoc3 = AcadDoc.ModelSpace.AddDimAligned(ptStart5, inCorner, jishi2);
+                        var dim4 = AcadDoc.ModelSpace.AddDimAligned(leftCen, inCorner, leftText);
 
                         // The temporary lines and dimensions join the selection, so the block and
                         // the WMF include them. They are deleted right after the export, and the
                         // region copies too when the export fails.
-                        stdole.IDispatch[] getInfo2 = new stdole.IDispatch[] { (stdole.IDispatch)links, (stdole.IDispatch)links2, (stdole.IDispatch)acadDoc, (stdole.IDispatch)acadDoc1, (stdole.IDispatch)acadDoc2, (stdole.IDispatch)acadDoc3 };
-                        Aset.AddItems(getInfo2);
+                        stdole.IDispatch[] tempEntities = new stdole.IDispatch[] { lineH, lineV, dim1, dim2, dim3, dim4 };
+                        Aset.AddItems(tempEntities);
 
                         // Zoom to the bounding box padded by the offsets above, so the exported
                         // picture frames the section. ZoomPrevious restores the user's view.
                         try
                         {
-                            Aset.Application.ZoomWindow(ptLower, ptHigner);
+                            Aset.Application.ZoomWindow(ptLower, ptHigher);
                             AcadDoc.Wblock(pathstr, Aset);
                             AcadDoc.Export(wmfPath, "wmf", Aset);
                         }
@@ -212,32 +210,32 @@ namespace TortaTix
                         }
                         finally
                         {
-                            links.Delete();
-                            links2.Delete();
-                            acadDoc.Delete();
-                            acadDoc1.Delete();
-                            acadDoc2.Delete();
-                            acadDoc3.Delete();
+                            lineH.Delete();
+                            lineV.Delete();
+                            dim1.Delete();
+                            dim2.Delete();
+                            dim3.Delete();
+                            dim4.Delete();
 
                             Aset.Application.ZoomPrevious();
                         }
 
                         // Lever arms from the combined centroid to each outer part's centroid,
                         // scaled by 1/10. Example: part centroid Y 60 and combined centroid Y 30
-                        // give csWall = 3.
-                        double csWall = (getValue[0] - cenPt[1]) / 10.0;
-                        double msWall = (cenPt[1] - getValue[2]) / 10.0;
-                        double wallThick = (csWall + msWall);
+                        // give topArm = 3.
+                        double topArm = (centroidY[0] - cenPt[1]) / 10.0;
+                        double bottomArm = (cenPt[1] - centroidY[2]) / 10.0;
+                        double armSpan = (topArm + bottomArm);
 
-                        double insw = (double)(cadI(insRegion, 0) / 10000.0);
-                        double outsw = (double)(cadI(outRegion, 0) / 10000.0);
+                        double insInertia = cadI(insRegion, 0) / 10000.0;
+                        double outInertia = cadI(outRegion, 0) / 10000.0;
                         // Parallel-axis sum: each part's own inertia plus area times lever arm
                         // squared. The strip's stiffness is not included.
-                        double BunderAlu = insw + outsw + a1 * Math.Pow(csWall, 2.0) + a3 * Math.Pow(msWall, 2.0);
+                        double rigidInertia = insInertia + outInertia + a1 * Math.Pow(topArm, 2.0) + a3 * Math.Pow(bottomArm, 2.0);
                         // Share of the stiffness that comes from the lever-arm terms. It lies
                         // between 0 and 1 when both parts have inertia.
-                        double BimpDivB = (a1 * Math.Pow(csWall, 2.0) + a3 * Math.Pow(msWall, 2.0)) / BunderAlu;
-                        double slenderTerm = c * Math.Pow(wallThick, 2.0) * Math.Pow(L / 10.0, 2.0) / a4 / BunderAlu / BimpDivB / (1.0 - BimpDivB);
+                        double leverShare = (a1 * Math.Pow(topArm, 2.0) + a3 * Math.Pow(bottomArm, 2.0)) / rigidInertia;
+                        double slenderTerm = c * Math.Pow(armSpan, 2.0) * Math.Pow(L / 10.0, 2.0) / elasticModulus / rigidInertia / leverShare / (1.0 - leverShare);
                         // reduceFactor = s / (3.14² + s), with 3.14 approximating pi. It stays in
                         // [0, 1) for s ≥ 0.
                         double reduceFactor = slenderTerm / (Math.Pow(3.14, 2.0) + slenderTerm);
@@ -245,10 +243,10 @@ namespace TortaTix
                         //实际面域面积，上下两部分加中间部分
                         area = Math.Round((a1 + a3 + a2) * 100.0, 3);
 
-                        // Blends between the two limits. reduceFactor 0 gives BunderAlu*(1 −
-                        // BimpDivB), the parts' own inertia only. reduceFactor 1 gives the full
-                        // BunderAlu.
-                        double ssw = BunderAlu * (1.0 - BimpDivB) / (1.0 - BimpDivB * reduceFactor);
+                        // Blends between the two limits. reduceFactor 0 gives rigidInertia*(1 −
+                        // leverShare), the parts' own inertia only. reduceFactor 1 gives the full
+                        // rigidInertia.
+                        double ssw = rigidInertia * (1.0 - leverShare) / (1.0 - leverShare * reduceFactor);
 
                         cadWS(allRegion, ssw);
                         valIx = Math.Round(ssw, 3);

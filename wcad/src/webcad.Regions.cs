@@ -27,7 +27,7 @@ namespace wcad
             int i;
             try
             {
-                acApp = (dynamic)Marshal.GetActiveObject(progID);
+                acApp = Marshal.GetActiveObject(progID);
             }
             catch
             {
@@ -37,7 +37,7 @@ namespace wcad
                 {
                     try
                     {
-                        acApp = (dynamic)Marshal.GetActiveObject(progID + "." + i);
+                        acApp = Marshal.GetActiveObject(progID + "." + i);
                         break;
                     }
                     catch
@@ -49,7 +49,7 @@ namespace wcad
                 {
                     try
                     {
-                        acApp = (dynamic)Marshal.GetActiveObject(progID);
+                        acApp = Marshal.GetActiveObject(progID);
                     }
                     catch
                     {
@@ -68,7 +68,6 @@ namespace wcad
                 return;
 
             int i = 0;
-            i = 0;
 
             if (!Equals(acApp, null))
             {
@@ -94,17 +93,17 @@ namespace wcad
                     {
 
                         {
-                            dynamic[] setriA;
-                            double[] setriX;
-                            setriA = new dynamic[3];
-                            setriX = new double[3];
+                            dynamic[] regions;
+                            double[] centroidY;
+                            regions = new dynamic[3];
+                            centroidY = new double[3];
                             for (i = 0; i < 3; i++)
                             {
-                                setriA[i] = SelectionSet.Item(i);
+                                regions[i] = SelectionSet.Item(i);
                                 // The centroid's Y component (index 1) is the sort key, so the
                                 // three regions must be stacked vertically and told apart by
                                 // height.
-                                setriX[i] = ((double[])setriA[i].Centroid)[1];
+                                centroidY[i] = ((double[])regions[i].Centroid)[1];
                             }
                             {
                                 // Bubble sort by centroid Y, descending; region and Y values are
@@ -113,14 +112,14 @@ namespace wcad
                                 {
                                     for (int j = 0; j < 2 - i; j++)
                                     {
-                                        if (setriX[j] < setriX[j + 1])
+                                        if (centroidY[j] < centroidY[j + 1])
                                         {
-                                            double disTemp = setriX[j];
-                                            setriX[j] = setriX[j + 1];
-                                            setriX[j + 1] = disTemp;
-                                            dynamic swapTemp = setriA[j];
-                                            setriA[j] = setriA[j + 1];
-                                            setriA[j + 1] = swapTemp;
+                                            double disTemp = centroidY[j];
+                                            centroidY[j] = centroidY[j + 1];
+                                            centroidY[j + 1] = disTemp;
+                                            dynamic swapTemp = regions[j];
+                                            regions[j] = regions[j + 1];
+                                            regions[j + 1] = swapTemp;
                                         }
                                     }
                                 }
@@ -130,16 +129,16 @@ namespace wcad
                             // 0 and 2 and the insulating strip is item 1. Areas are divided by 100
                             // and lengths by 10 further down, so all quantities share one scaled
                             // unit (area 2500 becomes 25).
-                            double A1 = setriA[0].Area / 100;
-                            double A2 = setriA[2].Area / 100;
-                            double A3 = setriA[1].Area / 100;
-                            double conduc = 70000;
+                            double A1 = regions[0].Area / 100;
+                            double A2 = regions[2].Area / 100;
+                            double A3 = regions[1].Area / 100;
+                            double elasticModulus = 70000;
 
-                            dynamic regTop = setriA[0].Copy();
-                            dynamic regBottom = setriA[2].Copy();
-                            dynamic regAll = setriA[0].Copy();
-                            dynamic regMid = setriA[1].Copy();
-                            dynamic regLow = setriA[2].Copy();
+                            dynamic regTop = regions[0].Copy();
+                            dynamic regBottom = regions[2].Copy();
+                            dynamic regAll = regions[0].Copy();
+                            dynamic regMid = regions[1].Copy();
+                            dynamic regLow = regions[2].Copy();
                             // Boolean operation 0 is a union. It consumes regMid and regLow, which
                             // is why copies are passed and the picked regions stay untouched.
                             regAll.Boolean(0, regMid);
@@ -245,19 +244,19 @@ namespace wcad
 
                             // Lever arms from each outer profile's centroid to the neutral axis.
                             // With a top centroid at 50, a combined one at 20 and a bottom one at
-                            // -10, hhhh = 3 and ppp = 3, so dd = 6.
-                            double hhhh = (setriX[0] - cen[1]) / 10;
-                            double ppp = (cen[1] - setriX[2]) / 10;
-                            double dd = hhhh + ppp;
+                            // -10, topArm = 3 and bottomArm = 3, so armSpan = 6.
+                            double topArm = (centroidY[0] - cen[1]) / 10;
+                            double bottomArm = (cen[1] - centroidY[2]) / 10;
+                            double armSpan = topArm + bottomArm;
                             // Second moments are divided by 10000 (10 to the fourth power) to
                             // match the length scale.
                             double pA1 = cadI(regTop, 0) / 10000.0;
                             double pA3 = cadI(regBottom, 0) / 10000.0;
-                            double PP = pA1 + pA3 + A1 * Math.Pow(hhhh, 2) + A2 * Math.Pow(ppp, 2);
+                            double PP = pA1 + pA3 + A1 * Math.Pow(topArm, 2) + A2 * Math.Pow(bottomArm, 2);
                             // W is the share of PP that comes from the parallel-axis terms, so it
                             // lies between 0 and 1 for positive areas.
-                            double W = (A1 * Math.Pow(hhhh, 2) + A2 * Math.Pow(ppp, 2)) / PP;
-                            double E = c * Math.Pow(dd, 2) * Math.Pow(L / 10, 2) / conduc / PP / W / (1 - W);
+                            double W = (A1 * Math.Pow(topArm, 2) + A2 * Math.Pow(bottomArm, 2)) / PP;
+                            double E = c * Math.Pow(armSpan, 2) * Math.Pow(L / 10, 2) / elasticModulus / PP / W / (1 - W);
                             // R = E / (pi^2 + E), with pi taken as 3.14; it stays in [0, 1) for
                             // non-negative E.
                             double R = E / (Math.Pow(3.14, 2) + E);
