@@ -16,10 +16,10 @@ namespace TortaTix
 			double[] CenterPoint = (double[])reg1.Centroid;
 			pMoveFrom[0] = CenterPoint[0];
 			pMoveFrom[1] = CenterPoint[1];
-			pMoveFrom[2] = (double)0f;
-			pMoveTo[0] = (double)0f;
-			pMoveTo[1] = (double)0f;
-			pMoveTo[2] = (double)0f;
+			pMoveFrom[2] = 0;
+			pMoveTo[0] = 0;
+			pMoveTo[1] = 0;
+			pMoveTo[2] = 0;
 			// Moving the centroid to the origin makes the inertia centroidal and the bounding-box
 			// coordinates into fibre distances. For example, ixVal 500 with MinY -20 gives Wx1 =
 			// 500/(20/10) = 250.
@@ -40,20 +40,19 @@ namespace TortaTix
 			double[] xpoints2 = new double[10];
 			// The rectangle is padded by 1 beyond the box so it covers everything below y=0.
 			xpoints2[0] = MinsPoint[0] - 1d;
-			xpoints2[1] = (double)0f;
+			xpoints2[1] = 0;
 			xpoints2[2] = MaxsPoint[0] + 1d;
-			xpoints2[3] = (double)0f;
+			xpoints2[3] = 0;
 			xpoints2[4] = MaxsPoint[0] + 1d;
 			xpoints2[5] = MinsPoint[1] - 1d;
 			xpoints2[6] = MinsPoint[0] - 1d;
 			xpoints2[7] = MinsPoint[1] - 1d;
 			xpoints2[8] = MinsPoint[0] - 1d;
-			xpoints2[9] = (double)0f;
+			xpoints2[9] = 0;
 			// The rectangle becomes a region and is then deleted.
 			dynamic objmodelLine = ModelSpace.AddLightWeightPolyline(xpoints2);
 			stdole.IDispatch[] objarrReg2 = new stdole.IDispatch[1];
-			int regionIndex = 0;
-			objarrReg2[regionIndex] = objmodelLine;
+			objarrReg2[0] = objmodelLine;
 			object[] arrRegion = (object[])ModelSpace.AddRegion(objarrReg2);
 			objmodelLine.Delete();
 			dynamic regSub = arrRegion[0];
@@ -67,16 +66,15 @@ namespace TortaTix
 			xpoints3[1] = MinsPoint[1] - 1d;
 			xpoints3[2] = MinsPoint[0] - 1d;
 			xpoints3[3] = MaxsPoint[1] + 1d;
-			xpoints3[4] = (double)0f;
+			xpoints3[4] = 0;
 			xpoints3[5] = MaxsPoint[1] + 1d;
-			xpoints3[6] = (double)0f;
+			xpoints3[6] = 0;
 			xpoints3[7] = MinsPoint[1] - 1d;
 			xpoints3[8] = MinsPoint[0] - 1d;
 			xpoints3[9] = MinsPoint[1] - 1d;
 			objmodelLine = ModelSpace.AddLightWeightPolyline(xpoints3);
 			stdole.IDispatch[] objarrReg3 = new stdole.IDispatch[1];
-			int regionIndex2 = 0;
-			objarrReg3[regionIndex2] = objmodelLine;
+			objarrReg3[0] = objmodelLine;
 			object[] arrRegion2 = (object[])ModelSpace.AddRegion(objarrReg3);
 			objmodelLine.Delete();
 			regSub = arrRegion2[0];

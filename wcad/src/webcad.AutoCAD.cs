@@ -22,7 +22,7 @@ namespace wcad
         /// <summary>
         /// Static, so every instance shares one value.
         /// </summary>
-        public static double pOfInertia = 0.0f;
+        public static double pOfInertia = 0.0;
         public static string wmfPath = "D:\\facadeTemp";
 
 

@@ -8,12 +8,12 @@ namespace wcad
 		{
 			dynamic mdspace = AcadDoc.ModelSpace;
 			double[] centroid = (double[])reg1.Centroid;
-			double[] points_Moment = new double[3] { centroid[0], centroid[1], 0.0 };
-			double[] Points_Moment = new double[3]{ 0, 0, 0};
+			double[] centroidPoint = new double[3] { centroid[0], centroid[1], 0.0 };
+			double[] origin = new double[3]{ 0, 0, 0};
 
 			// Moving the centroid to the origin makes the bounding-box coordinates distances from
 			// the centre axes, and makes each later centroid a lever arm about those axes.
-			reg1.Move(points_Moment, Points_Moment);
+			reg1.Move(centroidPoint, origin);
 			double[] syy = (double[])reg1.MomentOfInertia;
 			object min, max;
 			reg1.GetBoundingBox(out min, out max);
@@ -82,16 +82,16 @@ namespace wcad
 			zzjx.Delete();
 		}
 
-		public double cadI(dynamic reg1, int ii)
+		public double cadI(dynamic reg1, int axis)
 		{
 			double[] centroid = (double[])reg1.Centroid;
 			// Moving the centroid to the origin makes the inertia read next centroidal.
 			reg1.Move(new double[3] { centroid[0], centroid[1], 0 }, new double[3]);
 			double[] moments = (double[])reg1.MomentOfInertia;
-			// Index 1 is kept whatever ii selects.
+			// Index 1 is kept whatever axis selects.
 			tmpIy = moments[1];
 			reg1.Delete();
-			return moments[ii];
+			return moments[axis];
 		}
 	}
 }
