@@ -131,7 +131,6 @@ namespace AutoCAD_ActiveX
         public object localCmbox(string strDL, string strCZ)
         { 
           
-            string valsql = string.Empty;
             List<string> li = new List<string>();
             if (strDL == "LZ")
             {
@@ -199,7 +198,7 @@ namespace AutoCAD_ActiveX
             return dt;
         }
         [ComVisible(false)]
-        public List<string> GetSqldata(string sqlStr, int xx)
+        public List<string> GetSqldata(string sqlStr, int column)
         {
             List<string> li = new List<string>();
             using (SQLiteConnection conn = new SQLiteConnection("Data Source =" + strPath))
@@ -216,7 +215,7 @@ namespace AutoCAD_ActiveX
                         {
                             while (reader.Read())
                             {
-                                li.Add(reader.GetString(xx));
+                                li.Add(reader.GetString(column));
                             }
                         }
                     }

@@ -35,7 +35,7 @@ namespace TortaTix
             {
                 using (SQLiteConnection cnn = new SQLiteConnection("Data Source =" + xCAD.dbPath))
                 {
-                    cnn.SetPassword(xCAD.str);
+                    cnn.SetPassword(xCAD.dbPassword);
                     cnn.Open();
                     SQLiteCommand cmd = new SQLiteCommand(cnn);
                     cmd.CommandText = "select * from dqcs where dxd_city=@city";
@@ -74,7 +74,7 @@ namespace TortaTix
             List<string> dxdcity = new List<string>();
             using (SQLiteConnection cnn = new SQLiteConnection("Data Source =" + xCAD.dbPath))
             {
-                cnn.SetPassword(xCAD.str);
+                cnn.SetPassword(xCAD.dbPassword);
                 cnn.Open();
                 // The transaction only wraps a read; committing it changes no data.
                 using (SQLiteTransaction trans = cnn.BeginTransaction())
@@ -156,7 +156,7 @@ namespace TortaTix
         {
             using (SQLiteConnection cnn = new SQLiteConnection("Data Source =" + xCAD.dbPath))
             {
-                cnn.SetPassword(xCAD.str);
+                cnn.SetPassword(xCAD.dbPassword);
                 cnn.Open();
                 try
                 {
@@ -208,7 +208,7 @@ namespace TortaTix
         {
             using (SQLiteConnection cnn = new SQLiteConnection("Data Source =" + xCAD.dbPath))
             {
-                cnn.SetPassword(xCAD.str);
+                cnn.SetPassword(xCAD.dbPassword);
                 cnn.Open();
                 SQLiteCommand cmd = new SQLiteCommand(text, cnn);
                 AddParameters(cmd, parameters);

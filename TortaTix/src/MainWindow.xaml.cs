@@ -389,7 +389,7 @@ namespace TortaTix
             dts.Clear();
             using (var sqlite3 = new SQLiteConnection("Data Source =" + xCAD.dbPath))
             {
-                sqlite3.SetPassword(xCAD.str);
+                sqlite3.SetPassword(xCAD.dbPassword);
                 sqlite3.Open();
                 var cmds = new SQLiteCommand(sqlite3);
                 cmds.CommandText = text;
@@ -590,7 +590,7 @@ namespace TortaTix
             {
                 readINI();
                 string path = AppDomain.CurrentDomain.BaseDirectory;
-                xCAD.str = "<database-password>";
+                xCAD.dbPassword = "<database-password>";
                 xCAD.dwgPath01 = path + "temp\\cad1.dwg";
                 xCAD.wmfPath = path + "temp\\view";
                 //左侧widget
@@ -736,7 +736,7 @@ namespace TortaTix
             {
                 using (var sqlite3 = new SQLiteConnection("Data Source =" + xCAD.dbPath))
                 {
-                    sqlite3.SetPassword(xCAD.str);
+                    sqlite3.SetPassword(xCAD.dbPassword);
                     sqlite3.Open();
                     var cmds = new SQLiteCommand(sqlite3);
                     cmds.CommandText = "select * from dqcs where dxd_city=@city";
@@ -767,7 +767,7 @@ namespace TortaTix
             List<string> li = new List<string>();
             using (var myConn = new SQLiteConnection("Data Source =" + xCAD.dbPath))
             {
-                myConn.SetPassword(xCAD.str);
+                myConn.SetPassword(xCAD.dbPassword);
                 myConn.Open();
                 using (var tran = myConn.BeginTransaction())
                 {
@@ -829,7 +829,7 @@ namespace TortaTix
         {
             using (var myConn = new SQLiteConnection("Data Source =" + xCAD.dbPath))
             {
-                myConn.SetPassword(xCAD.str);
+                myConn.SetPassword(xCAD.dbPassword);
                 myConn.Open();
                 try
                 {
@@ -892,7 +892,7 @@ namespace TortaTix
         {
             using (var myConn = new SQLiteConnection("Data Source =" + xCAD.dbPath))
             {
-                myConn.SetPassword(xCAD.str);
+                myConn.SetPassword(xCAD.dbPassword);
                 myConn.Open();
                 var delsql = new SQLiteCommand(text, myConn);
                 AddParameters(delsql, values);

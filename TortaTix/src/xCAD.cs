@@ -25,7 +25,7 @@ namespace TortaTix
         public static double valSy;
         public static double area;
         public static double perimeter;
-        public static string str;
+        public static string dbPassword;
         public static double[] pMoments;
         public static double[] momInertia;
         public static double[] radiiGyration;
@@ -99,14 +99,14 @@ namespace TortaTix
                     return;
                 }
                 // Inserts the file at scale 1 on every axis with zero rotation.
-                dynamic BlockReferenece = AcadDoc.ModelSpace.InsertBlock(pt, CADpath, 1, 1, 1, 0, missing);
+                dynamic blockReference = AcadDoc.ModelSpace.InsertBlock(pt, CADpath, 1, 1, 1, 0, missing);
                 object pt1, pt2;
-                BlockReferenece.GetBoundingBox(out pt1, out pt2);
+                blockReference.GetBoundingBox(out pt1, out pt2);
                 double[] disPt = (double[])pt1;
                 // Moving from the lower-left corner of the bounding box to the picked point puts
                 // that corner on the point. For example, with the box corner at (2,3,0) and the
                 // pick at (10,10,0), the block shifts by (8,7,0).
-                BlockReferenece.Move(disPt, pt);
+                blockReference.Move(disPt, pt);
             }
         }
     }
